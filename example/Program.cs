@@ -34,6 +34,11 @@ Console.WriteLine($"4 Take a shell: size {player.size} at a bottle -> alert show
 while (game.alert.gameObject.activeSelf)
     Engine.Run(1);
 Console.WriteLine($"5 Alert: hidden after {Time.frameCount - shown} frames");
+while (player.size < 6)
+    game.Use(game.Alga());
+var dropped = !game.Shell("lattinacasa").activeSelf;
+game.Use(game.House(2));
+Console.WriteLine($"  Outgrown shell: size {player.size} -> can dropped {dropped}; at a bottle -> bottle worn {game.Shell("bottiglia1casa").activeSelf}");
 game = new Game();
 var killer = game.killer.transform;
 var start = killer.position;

@@ -170,6 +170,8 @@ public class PickHouses : MonoBehaviour {
                 }
 
                 pC.size++;
+                bool worn = pC.has_house_on_ass;
+                pC.has_house_on_ass = false;
 
                 if (pC.size >= 6 && lattina.activeSelf)
                 {
@@ -225,6 +227,7 @@ public class PickHouses : MonoBehaviour {
                 {
                     Destroy(polizia.gameObject);
                 }
+                else pC.has_house_on_ass = worn;
 
                 transform.localScale = new Vector3(transform.localScale.x + 0.1f, transform.localScale.y + 0.1f, transform.localScale.z + 0.1f);
 

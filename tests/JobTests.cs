@@ -76,6 +76,19 @@ public class JobTests
     }
 
     [Fact]
+    public void OutgrownShellIsDroppedAndABiggerOneTaken()
+    {
+        game.Use(game.House(0));
+        while (game.player.size < 5)
+            game.Use(game.Alga());
+        Assert.True(game.Shell("lattinacasa").activeSelf);
+        game.Use(game.Alga());
+        Assert.False(game.Shell("lattinacasa").activeSelf);
+        game.Use(game.House(2));
+        Assert.True(game.Shell("bottiglia1casa").activeSelf);
+    }
+
+    [Fact]
     public void AlertHidesAfter100Frames()
     {
         game.alert.gameObject.SetActive(true);
