@@ -25,7 +25,7 @@ Console.WriteLine($"2 Hunger and health: at {Time.time - 12:F0} s {hunger}; at {
 player.hungry = 0.5f;
 var alga = game.Alga();
 game.Use(alga);
-Console.WriteLine($"3 Eat algae: hunger 0.5 -> {player.hungry:F3}, size {player.size}, scale {game.crab.transform.localScale}, alga gone {!alga.gameObject.activeSelf}");
+Console.WriteLine($"3 Eat algae: hunger 0.5 -> {player.hungry:F3}, size {player.size}, scale {game.crab.transform.localScale}, alga gone {!alga.gameObject}");
 var shown = Time.frameCount;
 game.Use(game.House(2));
 var alert = game.alert.gameObject.activeSelf;
@@ -36,9 +36,13 @@ while (game.alert.gameObject.activeSelf)
 Console.WriteLine($"5 Alert: hidden after {Time.frameCount - shown} frames");
 while (player.size < 6)
     game.Use(game.Alga());
-var dropped = !game.Shell("lattinacasa").activeSelf;
+var dropped = game.crab.transform.Find("lattinacasa") == null;
 game.Use(game.House(2));
 Console.WriteLine($"  Outgrown shell: size {player.size} -> can dropped {dropped}; at a bottle -> bottle worn {game.Shell("bottiglia1casa").activeSelf}");
+while (player.size < 26)
+    game.Use(game.Alga());
+game.Use(game.House(9));
+Console.WriteLine($"  Car: size {player.size} -> police car worn {game.Shell("Polizia").activeSelf}, vase worn {game.Shell("casablupivotGiusti").activeSelf}");
 game = new Game();
 var killer = game.killer.transform;
 var start = killer.position;

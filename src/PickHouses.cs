@@ -152,7 +152,7 @@ public class PickHouses : MonoBehaviour {
                     if (pC.size >= 26 && pC.size <= 30)
                     {
                         pC.has_house_on_ass = true;
-                        vaso.SetActive(true);
+                        polizia.SetActive(true);
                         Destroy(other.transform.parent.gameObject);
                     }
                     else if (pC.size < 26)
@@ -173,57 +173,57 @@ public class PickHouses : MonoBehaviour {
                 bool worn = pC.has_house_on_ass;
                 pC.has_house_on_ass = false;
 
-                if (pC.size >= 6 && lattina.activeSelf)
+                if (pC.size >= 6 && lattina && lattina.activeSelf)
                 {
                     Destroy(lattina.gameObject);
                     
                 }
-                else if (pC.size >= 6 && tappo.activeSelf)
+                else if (pC.size >= 6 && tappo && tappo.activeSelf)
                 {
 
                     Destroy(tappo.gameObject);
                 }
-                else if (pC.size >= 11 && bottiglia1.activeSelf)
+                else if (pC.size >= 11 && bottiglia1 && bottiglia1.activeSelf)
                 {
 
                     Destroy(bottiglia1.gameObject);
                 }
-                else if (pC.size >= 11 && bottiglia2.activeSelf)
+                else if (pC.size >= 11 && bottiglia2 && bottiglia2.activeSelf)
                 {
 
                     Destroy(bottiglia2.gameObject);
                 }
-                else if (pC.size >= 11 && bottiglia3.activeSelf)
+                else if (pC.size >= 11 && bottiglia3 && bottiglia3.activeSelf)
                 {
 
                     Destroy(bottiglia3.gameObject);
                 }
-                else if (pC.size >= 16 && barile.activeSelf)
+                else if (pC.size >= 16 && barile && barile.activeSelf)
                 {
 
                     Destroy(barile.gameObject);
                 }
-                else if (pC.size >= 21 && vaso.activeSelf)
+                else if (pC.size >= 21 && vaso && vaso.activeSelf)
                 {
 
                     Destroy(vaso.gameObject);
                 }
-                else if (pC.size >= 26 && campana.activeSelf)
+                else if (pC.size >= 26 && campana && campana.activeSelf)
                 {
 
                     Destroy(campana.gameObject);
                 }
-                else if (pC.size >= 26 && radioattivo.activeSelf)
+                else if (pC.size >= 26 && radioattivo && radioattivo.activeSelf)
                 {
 
                     Destroy(radioattivo.gameObject);
                 }
-                else if (pC.size >= 31 && ambulanza.activeSelf)
+                else if (pC.size >= 31 && ambulanza && ambulanza.activeSelf)
                 {
 
                     Destroy(ambulanza.gameObject);
                 }
-                else if (pC.size >= 31 && polizia.activeSelf)
+                else if (pC.size >= 31 && polizia && polizia.activeSelf)
                 {
                     Destroy(polizia.gameObject);
                 }

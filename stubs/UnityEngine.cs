@@ -11,7 +11,9 @@ namespace UnityEngine
     public class Object
     {
         public string name;
+        internal bool destroyed;
         internal static List<GameObject> dead = new();
+        public static implicit operator bool(Object o) => o != null && !o.destroyed;
         internal virtual Object Clone() => (Object)MemberwiseClone();
         public static T Instantiate<T>(T original) where T : Object => (T)original.Clone();
 
@@ -27,6 +29,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() => GameObject.all.Where(o => o.live).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
     }
 
+    public class MissingReferenceException : Exception { }
     public class ScriptableObject : Object { }
     public class Sprite : Object { }
 
@@ -37,8 +40,9 @@ namespace UnityEngine
         public string tag;
         public Transform transform { get; }
         public GameObject gameObject => this;
-        public bool activeSelf { get; private set; } = true;
-        internal bool live => activeSelf && (transform.parent?.gameObject.live ?? true);
+        bool active = true;
+        public bool activeSelf => destroyed ? throw new MissingReferenceException() : active;
+        internal bool live => active && (transform.parent?.gameObject.live ?? true);
 
         public GameObject(string name = null)
         {
@@ -59,11 +63,11 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (value == activeSelf)
+            if (value == active)
                 return;
             if (!value)
                 SendMessage("OnDisable");
-            activeSelf = value;
+            active = value;
             if (value)
                 SendMessage("OnEnable");
         }
@@ -76,9 +80,17 @@ namespace UnityEngine
 
         internal override Object Clone() => Copy(null);
 
+        internal void Die()
+        {
+            SetActive(false);
+            transform.children.ForEach(t => t.gameObject.Die());
+            all.Remove(this);
+            destroyed = true;
+        }
+
         GameObject Copy(Transform parent)
         {
-            var copy = new GameObject(name) { tag = tag, activeSelf = activeSelf };
+            var copy = new GameObject(name) { tag = tag, active = active };
             (copy.transform.parent, copy.transform.position, copy.transform.rotation, copy.transform.localScale) = (parent, transform.position, transform.rotation, transform.localScale);
             foreach (var component in components)
             {
@@ -171,7 +183,7 @@ namespace UnityEngine
                 var due = MonoBehaviour.routines.FindAll(r => r.at < Time.time);
                 MonoBehaviour.routines.RemoveAll(due.Contains);
                 due.ForEach(r => MonoBehaviour.Resume(r.routine));
-                Object.dead.ForEach(o => o.SetActive(false));
+                Object.dead.ForEach(o => o.Die());
                 Object.dead.Clear();
             }
         }

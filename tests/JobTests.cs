@@ -50,7 +50,7 @@ public class JobTests
         Assert.Equal(0.798f, player.hungry, 3);
         Assert.Equal(2, player.size);
         Assert.Equal(1.1f, game.crab.transform.localScale.y, 3);
-        Assert.False(alga.gameObject.activeSelf);
+        Assert.False(alga.gameObject);
         player.hungry = 0.9f;
         game.Use(game.Alga());
         Assert.Equal(0.998f, player.hungry, 3);
@@ -70,7 +70,7 @@ public class JobTests
         Assert.False(game.player.has_house_on_ass);
         game.Use(can);
         Assert.True(game.Shell("lattinacasa").activeSelf && game.player.has_house_on_ass);
-        Assert.False(can.transform.parent.gameObject.activeSelf);
+        Assert.False(can.transform.parent.gameObject);
         game.Use(game.House(1));
         Assert.False(game.Shell("tappocasa").activeSelf);
     }
@@ -83,9 +83,14 @@ public class JobTests
             game.Use(game.Alga());
         Assert.True(game.Shell("lattinacasa").activeSelf);
         game.Use(game.Alga());
-        Assert.False(game.Shell("lattinacasa").activeSelf);
+        Assert.Null(game.crab.transform.Find("lattinacasa"));
         game.Use(game.House(2));
         Assert.True(game.Shell("bottiglia1casa").activeSelf);
+        while (game.player.size < 26)
+            game.Use(game.Alga());
+        game.Use(game.House(9));
+        Assert.True(game.Shell("Polizia").activeSelf);
+        Assert.False(game.Shell("casablupivotGiusti").activeSelf);
     }
 
     [Fact]
