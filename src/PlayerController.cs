@@ -36,8 +36,8 @@ public class PlayerController : MonoBehaviour
     {
         transform.position += transform.forward * dir.y * speed * Time.deltaTime;
         transform.Rotate(new Vector3(0,dir.x * rotationSpeed * Time.deltaTime));
-        hungryBar.value = (float) hungry;
-        heathBar.value = (float) health;
+        hungryBar.value = hungry;
+        heathBar.value = health;
     }
 
     private void FixedUpdate()
