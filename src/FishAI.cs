@@ -19,10 +19,10 @@ public class FishAI : MonoBehaviour
     void Start()
     {
         player = FindObjectOfType<PlayerController>();
-        int val1 = Random.Range(-xSize, xSize);
-        int val2 = Random.Range(-ySize, ySize);
-        int val3 = Random.Range(minHeight, maxHeight);
-        targetPosition = new Vector3(val1, val3, val2);
+        int x = Random.Range(-xSize, xSize);
+        int z = Random.Range(-ySize, ySize);
+        int y = Random.Range(minHeight, maxHeight);
+        targetPosition = new Vector3(x, y, z);
     }
 
     void Update()
@@ -41,9 +41,7 @@ public class FishAI : MonoBehaviour
     void MoveTo(bool playerIsTarget) {
         if (Vector3.Distance(transform.position, targetPosition) < 1f) {
             if (!playerIsTarget) {
-                int val1 = Random.Range(-xSize, xSize);
-                int val2 = Random.Range(-ySize, ySize);
-                targetPosition = new Vector3(val1, targetPosition.y, val2);
+                targetPosition = new Vector3(Random.Range(-xSize, xSize), targetPosition.y, Random.Range(-ySize, ySize));
             } else {
                 targetPosition = player.transform.position;
             }
